@@ -639,7 +639,7 @@ public class StarsGameController : MonoBehaviour {
 
 	IEnumerator startLevelMenu(){
 		gameObject.GetComponent<Animation> ().Play ("ScaleDown");
-		if (PlayerPrefs.GetInt ("Ads", 1) == 1 | PlayerPrefs.GetInt ("FreeAds", 1) == 1) {
+		if (PlayerPrefs.GetInt ("Ads", 1) == 1 & PlayerPrefs.GetInt ("FreeAds", 1) == 1) {
 			ShowInterstitial ();
 		}
 		yield return new WaitForSeconds (3f);
