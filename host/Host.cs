@@ -9,9 +9,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class Host {
-    public Dictionary<string, List<Action>> Buttons = new Dictionary<string, List<Action>>();
-    public StarsGameController Game;
-    public RectTransform ScrollPanel;
+    Dictionary<string, List<Action>> Buttons = new Dictionary<string, List<Action>>();
+    StarsGameController Game;
+    RectTransform ScrollPanel;
 
     public Host() {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;

@@ -58,7 +58,7 @@ public class GameTests {
 
     [Fact]
     public void LevelMenuShowsCountsAndMarksLevels() {
-        string shown = Run(ToLevel1.Concat(new[] { "drag A B", "wait 3", "press Back", "key escape", "wait 1", "show" }).ToArray());
+        string shown = Run(ToLevel1.Concat(new[] { "drag A B", "wait 3", "key escape", "wait 1", "show" }).ToArray());
         Assert.Contains("scene: LevelMenu", shown);
         Assert.Contains("Canvas/SimpleCount: text \"1\"", shown);
         Assert.Contains("Canvas/RealCount: text \"0\"", shown);
