@@ -179,6 +179,16 @@ public class GameTests {
     }
 
     [Fact]
+    public void LinesDrawnOrRemovedUnderTheHintOrHintedAgainWhileGrowingGetTheirLengthsBack() {
+        Run(ToLevel2);
+        string shown = Run("drag E C", "drag B C", "press Hint", "click 200 75", "drag A B", "wait 1", "press HintOff", "wait 1", "show");
+        Assert.Equal(2, Count(shown, "Line(Clone)"));
+        Assert.Equal(2, Count(shown, "Line(Clone): width 100"));
+        shown = Run("press Reload", "wait 1", "drag E B", "press Hint", "wait 1", "press HintOff", "wait 0.2", "press Hint", "wait 1", "press HintOff", "wait 2", "show");
+        Assert.Contains("Line(Clone): width 150", shown);
+    }
+
+    [Fact]
     public void InALevelSideMenuReloadAndBackWork() {
         Run(ToLevel1);
         string shown = Run("press Menu", "show");

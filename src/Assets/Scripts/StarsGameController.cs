@@ -239,6 +239,7 @@ public class StarsGameController : MonoBehaviour {
 					if (RemoveList [i].LineImage == lines [j]) {
 						removeLines.Add (lines [j]);
 						lines.RemoveAt (j);
+						if (realLengths != null) realLengths.RemoveAt (j);
 					}
 				}
 			}
@@ -424,6 +425,7 @@ public class StarsGameController : MonoBehaviour {
 									}
 									if (!CrossSum) {
 										lines.Add (line);
+										if (realLengths != null) realLengths.Add (line.GetComponent<BoxCollider2D> ().size.x);
 										int GetVal = 0;
 										if (Stars [DragIndex].avaliable >= Stars [i].maxCapacity - Stars [i].Capacity) {
 											NewCon.SetValue (Stars [i].maxCapacity - Stars [i].Capacity);
@@ -663,7 +665,7 @@ public class StarsGameController : MonoBehaviour {
 
 			realLengths = new List<float> ();
 			lines.ForEach (x => {
-				realLengths.Add (x.GetComponent<RectTransform> ().sizeDelta.x);
+				realLengths.Add (x.GetComponent<BoxCollider2D> ().size.x);
 			});
 			for (int i = 0; i < Pairs.Count; i++) {
 				Vector2 firstStarpos = new Vector2 ();
