@@ -192,8 +192,8 @@ public class StarsGameController : MonoBehaviour {
 		if (OneRemove != null) {
 			int ConnectionCounter = 0, ConnectionCounterInside = 0, dobavka = 0;
 			List<Connection> ToRemove = new List<Connection>();
-			bool Whaaat = false;
-			while (!Whaaat) {
+			bool Done = false;
+			while (!Done) {
 				if (ConnectionCounter == 0) {
 					for (int i = 0; i < Connections.Count; i++) {
 						if (OneRemove.ConnectionEnd == Connections [i].ConnectionStart  && !RemoveList.Contains(Connections[i])) {
@@ -224,7 +224,7 @@ public class StarsGameController : MonoBehaviour {
 					}
 				}
 				if (ConnectionCounterInside == 0) {
-					Whaaat = true;
+					Done = true;
 				}
 
 				ConnectionCounterInside = 0;
@@ -275,13 +275,13 @@ public class StarsGameController : MonoBehaviour {
 		
 	void UpdateConnections(Star start,Image end){
 		Connection NeedVal = null;
-		Star starrr = null;
+		Star EndStar = null;
 		for (int i = 0; i < Connections.Count; i++) {
 			if (Connections [i].ConnectionStart == end) {
 				NeedVal = Connections [i];
 				for (int j = 0; j < Stars.Length; j++) {
 					if (Stars [j].StarImage == Connections [i].ConnectionEnd) {
-						starrr = Stars [j];
+						EndStar = Stars [j];
 						if (Stars [j].Capacity < Stars [j].maxCapacity) {
 							if (start.avaliable >= Stars [j].maxCapacity - Stars [j].Capacity) {
 								Connections [i].SetValue (Connections [i].ConnectionValue + Stars [j].maxCapacity - Stars [j].Capacity);
@@ -324,20 +324,20 @@ public class StarsGameController : MonoBehaviour {
 				}
 			}
 		}
-		bool new_shit = false;
-		if (NeedVal != null && starrr != null) {
+		bool UpdateNext = false;
+		if (NeedVal != null && EndStar != null) {
 			for (int i = 0; i < Connections.Count; i++) {
 				if (Connections [i].ConnectionStart == NeedVal.ConnectionEnd) {
 					for (int j = 0; j < Stars.Length; j++) {
 						if (Stars [j].StarImage == Connections [i].ConnectionEnd && Stars[j].Capacity < Stars[j].maxCapacity) {
-							new_shit = true;
+							UpdateNext = true;
 						}
 					}
 				}
 			}
 		}
-		if (new_shit) {
-			UpdateConnections (starrr, starrr.StarImage);
+		if (UpdateNext) {
+			UpdateConnections (EndStar, EndStar.StarImage);
 		}
 	}
 
@@ -375,11 +375,11 @@ public class StarsGameController : MonoBehaviour {
 			
 			Vector2 localMousePosition;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.GetComponent<RectTransform>(), Input.mousePosition, canvas.GetComponent<Camera>(), out localMousePosition);
-			bool Nottt = false;
+			bool OverStar = false;
 			for (int i = 0; i < starsFrames.Length; i++) {
 				if (RectTransformUtility.RectangleContainsScreenPoint (starsFrames [i].GetComponent<RectTransform> (), Input.mousePosition)) 
 				{
-					Nottt = true;
+					OverStar = true;
 					if (starsFrames [i] == DragFrom) {
 						Destroy (line);
 
@@ -474,7 +474,7 @@ public class StarsGameController : MonoBehaviour {
 
 				}
 			}
-			if (!Nottt) {
+			if (!OverStar) {
 				Destroy (line);
 			}
 			DragFrom = null;
