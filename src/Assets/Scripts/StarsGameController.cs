@@ -190,7 +190,7 @@ public class StarsGameController : MonoBehaviour {
 			}
 		}
 		if (OneRemove != null) {
-			int ConnectionCounter = 0, ConnectionCounterInside = 0, dobavka = 0;
+			int ConnectionCounter = 0, ConnectionCounterInside = 0;
 			List<Connection> ToRemove = new List<Connection>();
 			bool Done = false;
 			while (!Done) {
@@ -200,24 +200,20 @@ public class StarsGameController : MonoBehaviour {
 							ToRemove.Add (Connections [i]);
 							RemoveList.Add (Connections [i]);
 							ConnectionCounterInside++;
-							dobavka = 0;
 						}
 					}
 				} else {
 					List<Connection> AddList = new List<Connection>();
-					int localDobavka = 0;
 					for (int i = 0; i < ToRemove.Count; i++) {
 						for (int j = 0; j < Connections.Count; j++) {
 							if (ToRemove[i].ConnectionEnd == Connections [j].ConnectionStart && !RemoveList.Contains(Connections[j])) {
 								AddList.Add(Connections[j]);
 								ConnectionCounterInside++;
-								localDobavka++;
 
 							}
 						}
 					}
 					ToRemove = new List<Connection>();
-					dobavka = localDobavka;
 					for (int i = 0; i < AddList.Count; i++) {
 						ToRemove.Add (AddList [i]);
 						RemoveList.Add (AddList [i]);
@@ -345,8 +341,6 @@ public class StarsGameController : MonoBehaviour {
 		if (Input.GetMouseButtonDown (0) && (!Dragging )) { 
 			
 			bool RemLine = false;
-			Vector2 localMousePosition;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.GetComponent<RectTransform>(), Input.mousePosition, canvas.GetComponent<Camera>(), out localMousePosition);
 
 			if (lines.Count != 0) {
 				for (int i = 0; i < lines.Count; i++) {
@@ -373,8 +367,6 @@ public class StarsGameController : MonoBehaviour {
 			}
 		}else if (Input.GetMouseButtonUp(0)){
 			
-			Vector2 localMousePosition;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.GetComponent<RectTransform>(), Input.mousePosition, canvas.GetComponent<Camera>(), out localMousePosition);
 			bool OverStar = false;
 			for (int i = 0; i < starsFrames.Length; i++) {
 				if (RectTransformUtility.RectangleContainsScreenPoint (starsFrames [i].GetComponent<RectTransform> (), Input.mousePosition)) 
@@ -530,7 +522,6 @@ public class StarsGameController : MonoBehaviour {
 
 		Vector3 LinePosition = new Vector3 ((Points [0].x + Points [1].x) / 2, (Points [0].y + Points [1].y) / 2, 0);
 		float length = Mathf.Sqrt (Mathf.Pow (Points [1].x - Points [0].x, 2) + Mathf.Pow (Points [1].y - Points [0].y, 2));
-		float hyp = Mathf.Sqrt (Mathf.Pow (Points [1].x - Points [0].x, 2) + Mathf.Pow (Points [1].y - Points [0].y, 2));
 		float kat = Mathf.Sqrt (Mathf.Pow (thirdPoint.x - Points [1].x, 2) + Mathf.Pow (thirdPoint.y - Points [1].y, 2));
 		if (FirstCreation){
 			line = Instantiate (Prefab);
@@ -547,9 +538,9 @@ public class StarsGameController : MonoBehaviour {
 			line.GetComponent<RectTransform> ().sizeDelta = new Vector2 (length - starsFrames [0].GetComponent<RectTransform> ().sizeDelta.x, LineHeight);
 		}
 		if (Points [0].y >= Points [1].y && Points [0].x <= Points [1].x || Points [0].y <= Points [1].y && Points [0].x >= Points [1].x) {
-			line.GetComponent<RectTransform> ().rotation = Quaternion.EulerAngles (0, 0, -Mathf.Acos (kat / hyp));
+			line.GetComponent<RectTransform> ().rotation = Quaternion.EulerAngles (0, 0, -Mathf.Acos (kat / length));
 		} else {
-			line.GetComponent<RectTransform> ().rotation = Quaternion.EulerAngles (0, 0, Mathf.Acos (kat / hyp));
+			line.GetComponent<RectTransform> ().rotation = Quaternion.EulerAngles (0, 0, Mathf.Acos (kat / length));
 		}
 
 		line.GetComponent<BoxCollider2D> ().size = new Vector2 (length - starsFrames[0].GetComponent<RectTransform> ().sizeDelta.x, LineHeight);
