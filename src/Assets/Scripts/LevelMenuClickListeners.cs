@@ -81,7 +81,7 @@ public class LevelMenuClickListeners : MonoBehaviour {
     private IEnumerator Reload() {
         Fader.GetComponent<Animation>().Play("FadeOut");
         yield return new WaitForSeconds(1f);
-        Application.LoadLevel((Application.loadedLevelName).ToString());
+        Application.LoadLevel(Application.loadedLevelName);
     }
 
     private IEnumerator wait(string number) {
